@@ -1,0 +1,24 @@
+using Privobex.BuildMaster.Extensibility;
+using Privobex.BuildMaster.Extensibility.Actions.RemoteCommandExecution;
+using Privobex.BuildMaster.Util;
+using ICSharpCode.SharpZipLib.Zip;
+using ICSharpCode.SharpZipLib.GZip;
+using Privobex.BuildMaster;
+using Privobex.BuildMaster.Util.Persistence;
+using Privobex.BuildMaster.Agents;
+
+namespace Privobex.BuildMaster.Agents.Commands
+{
+	public sealed class Unlock : AgentCommandBase
+	{
+		public Unlock()
+		{
+		}
+
+		public override object Execute(IAgentHost host)
+		{
+			host.Unlock();
+			return null;
+		}
+	}
+}

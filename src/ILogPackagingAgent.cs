@@ -1,0 +1,7 @@
+namespace Privobex.BuildMaster.Agents
+{
+	public interface ILogPackagingAgent : IAgent
+	{
+		byte[] DownloadLogPackage();
+	}
+}
