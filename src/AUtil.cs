@@ -10,8 +10,6 @@ using Privobex.BuildMaster.Util;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Xml.Serialization;
 using System.Xml.Schema;
-using Privobex.Net.Metadata;
-using Privobex.BuildMaster.Net.Messaging;
 
 namespace Privobex.BuildMaster.Agents
 {

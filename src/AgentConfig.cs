@@ -1,4 +1,3 @@
-using Privobex.Configuration;
 using Privobex.BuildMaster.Configuration;
 
 namespace Privobex.BuildMaster.Agents
@@ -14,6 +13,11 @@ namespace Privobex.BuildMaster.Agents
 		public static string AgentExtensionsPath
 		{
 			get { return i.ReadValue("AgentExtensionsPath"); }
+		}
+
+		public static string AgentLogsPath
+		{
+			get { return i.ReadValue("AgentLogsPath"); }
 		}
 	}
 }

@@ -1,3 +1,4 @@
+using System.IO;
 using Privobex.BuildMaster.Extensibility;
 using Privobex.BuildMaster.Extensibility.Actions.RemoteCommandExecution;
 using Privobex.BuildMaster.Util;
@@ -13,7 +14,17 @@ namespace Privobex.BuildMaster.Agents.Commands
 
 		public override object Execute(IAgentHost host)
 		{
-			return null;
+			MemoryStream stream = new MemoryStream();
+			using (ZipOutputStream zip = new ZipOutputStream(stream))
+			{
+				foreach (string file in Directory.GetFiles(AgentConfig.AgentLogsPath))
+				{
+					byte[] bytes = File.ReadAllBytes(file);
+					zip.PutNextEntry(new ZipEntry(Path.GetFileName(file)));
+					zip.Write(bytes, 0, bytes.Length);
+				}
+			}
+			return stream.ToArray();
 		}
 	}
 }

@@ -1,0 +1,8 @@
+namespace Privobex.BuildMaster.Agents
+{
+	public enum AgentStatuses
+	{
+		Active,
+		Busy
+	}
+}

@@ -1,0 +1,7 @@
+namespace Privobex.BuildMaster.Agents
+{
+	public interface IAgent
+	{
+		AgentInfo GetAgentInfo();
+	}
+}
