@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using ICSharpCode.SharpZipLib.Core;
 using ICSharpCode.SharpZipLib.Zip;
 
 namespace Privobex.BuildMaster.Agents
@@ -25,13 +26,6 @@ namespace Privobex.BuildMaster.Agents
 			var fileNames = new List<string>();
 			var fileBytes = new List<byte[]>();
 
-			if (lockAgent)
-			{
-				writer.WriteLine("Locking agent...");
-				agent.LockForUpdate();
-				writer.WriteLine("Agent locked");
-			}
-
 			using (var s = new ZipInputStream(File.OpenRead(agentsZipPath)))
 			{
 				ZipEntry next = s.GetNextEntry();
@@ -45,11 +39,17 @@ namespace Privobex.BuildMaster.Agents
 					}
 					fileNames.Add(Path.GetFileName(next.Name));
 					byte[] fileBuffer = new byte[next.Size];
-					s.Read(fileBuffer, 0, fileBuffer.Length);//i know that read doesn't guarantee the buffer is filled
+					StreamUtils.ReadFully(s, fileBuffer);
 					fileBytes.Add(fileBuffer);
 					writer.WriteLine("Adding {0} ({1} bytes).", Path.GetFileName(next.Name), fileBuffer.Length);
 					next = s.GetNextEntry();
 				}
+			}
+			if (lockAgent)
+			{
+				writer.WriteLine("Locking agent...");
+				agent.LockForUpdate();
+				writer.WriteLine("Agent locked");
 			}
 			writer.WriteLine("Uploading assemblies...");
 			try
