@@ -4,7 +4,7 @@ namespace Privobex.BuildMaster.Agents
 {
 	internal sealed class AgentConfig : BuildMasterConfig
 	{
-		private static readonly AgentConfig i = new AgentConfig();
+		private static readonly AgentConfig instance = new AgentConfig();
 
 		private AgentConfig()
 			: base("Agent")
@@ -12,12 +12,12 @@ namespace Privobex.BuildMaster.Agents
 
 		public static string AgentExtensionsPath
 		{
-			get { return i.ReadValue("AgentExtensionsPath"); }
+			get { return instance.ReadValue("AgentExtensionsPath"); }
 		}
 
 		public static string AgentLogsPath
 		{
-			get { return i.ReadValue("AgentLogsPath"); }
+			get { return instance.ReadValue("AgentLogsPath"); }
 		}
 	}
 }
