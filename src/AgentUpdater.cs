@@ -102,10 +102,10 @@ namespace Privobex.BuildMaster.Agents
 			Thread.Sleep(4000);
 			bool connected = false;
 			//timeout is in seconds; i started after 4s
-			int totalms = 4;
+			int totalSeconds = 4;
 			while (!connected)
 			{
-				if (totalms >= timeout)
+				if (totalSeconds >= timeout)
 					throw new TimeoutException();
 				Thread.Sleep(1000);
 				try
@@ -116,7 +116,7 @@ namespace Privobex.BuildMaster.Agents
 				catch
 				{
 				}
-				totalms++;
+				totalSeconds++;
 			}
 		}
 	}
